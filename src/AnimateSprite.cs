@@ -39,7 +39,7 @@ public class AnimateSprite : MonoBehaviour
         if (!isDead) sr.sprite = sprites[idx]; // スプライトを更新する
         else
         {
-            t2 += Time.deltaTime;
+            t2 += interval;
             if (t2 > 2) Destroy(this.gameObject);
         }
     }
