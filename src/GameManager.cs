@@ -68,6 +68,7 @@ public class GameManager : MonoBehaviour
             instance.Mem_Option = 0;
             instance.Mem_Shield = false;
         }
+        if (Score > Highscore) PlayerPrefs.SetInt("Highscore", Highscore = Score);
         // At most one extend per frame: passing 10000 grants a life and moves the line to 20000.
         if (Extend_Line < Score && (bool)player)
         {

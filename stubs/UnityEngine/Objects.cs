@@ -34,6 +34,10 @@ namespace UnityEngine
             go.root.dontDestroyOnLoad = true;
         }
 
+        /// <summary>Scripts and components on active objects of the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Runtime.objects.Where(o => o.activeInHierarchy && !o.isPrefab).SelectMany(o => o.components.OfType<T>()).ToArray();
+
         public static GameObject Instantiate(GameObject original) => Runtime.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         public static GameObject Instantiate(GameObject original, Transform parent) => Runtime.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Runtime.Instantiate(original, null, true, position, rotation);
@@ -91,6 +95,9 @@ namespace UnityEngine
         internal bool isPrefab => root.prefab;
 
         /// <summary>Active objects only.</summary>
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Runtime.objects.Where(o => o.tag == tag && !o.isPrefab && o.activeInHierarchy).ToArray();
+
         public static GameObject Find(string name) =>
             Runtime.objects.FirstOrDefault(o => o.name == name && !o.destroyed && !o.isPrefab && o.activeInHierarchy);
     }
