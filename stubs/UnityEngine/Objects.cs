@@ -70,6 +70,10 @@ namespace UnityEngine
             component.gameObject = this;
             components.Add(component);
             if (component is MonoBehaviour script) Runtime.scripts.Add(script);
+            // As Unity's serializer does, a script's public arrays and events start empty, not null.
+            foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.GetValue(component) == null))
+                if (field.FieldType.IsArray) field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                else if (field.FieldType == typeof(Events.UnityEvent)) field.SetValue(component, new Events.UnityEvent());
             return component;
         }
 
