@@ -41,6 +41,9 @@ static class Program
         text += $" bullets {GameObject.FindGameObjectsWithTag("PlayerBullet").Length} enemy bullets {GameObject.FindGameObjectsWithTag("EnemyBullet").Length}";
         foreach (var enemy in UnityEngine.Object.FindObjectsOfType<GeneralEnemy>())
             text += $"\n  {enemy.name} {enemy.transform.position} hp {enemy.hp}";
+        foreach (var barrier in UnityEngine.Object.FindObjectsOfType<Unti>())
+            if (barrier.GetComponent<Renderer>().material.GetTexture("_Tex2") is Texture2D mask)
+                text += $"\n  {barrier.name} {barrier.transform.position} mask {mask.GetPixels().Count(pixel => pixel.r >= 0.5f)} of {mask.GetPixels().Length} pixels full";
         return text;
     }
 }

@@ -199,5 +199,96 @@ public static class Scenes
         spawner.enemy = GameObject.Prefab("Enemy");
         Enemy(spawner.enemy, 1, 100, Capsule());
         spawner.enemy.AddComponent<LinearMove>().vel = new Vector3(-2, 0, 0);
+        Stage1Enemies(GameObject.Find("Stage").transform);
+    }
+
+    /// <summary>An enemy under the stage that Appear keeps dormant until it nears the screen.</summary>
+    public static T Dormant<T>(Transform stage, string name, float x, float y, float hp = 1, Transform nextRoot = null) where T : MonoBehaviour
+    {
+        var obj = Object(name, stage, x, y);
+        var enemy = Enemy(obj, hp, 100, interval: 3);
+        var move = obj.AddComponent<T>();
+        var appear = obj.AddComponent<Appear>();
+        (appear.moveComponent, appear.GeneralEnemy, appear.nextRoot) = (move, enemy, nextRoot);
+        return move;
+    }
+
+    /// <summary>What the player meets along the first stage's scroll, by the stage's local x.</summary>
+    public static void Stage1Enemies(Transform stage)
+    {
+        for (int i = 0; i < 3; i++) Dormant<Rebsaw>(stage, "Rebsaw", 10 + i, -4.5f).speed = 2;
+        for (int i = 0; i < 3; i++) Dormant<nifan>(stage, "nifan", 16 + i, 3);
+        var shotBack = GameObject.Prefab("ShotBack").AddComponent<ShotBack>();
+        shotBack.enemyBullet = Shot("EnemyBullet", "EnemyBullet", 0, 0).gameObject;
+        for (int i = 0; i < 2; i++)
+        {
+            var scail = Dormant<Scail>(stage, "Scail", 22, i * 4 - 2);
+            (scail.sprites, scail.speed) = (Sprites("scail", 9), 1.5f);
+            scail.GetComponent<GeneralEnemy>().ShotBack = shotBack.gameObject;
+            scail.GetComponent<GeneralEnemy>().drop = Capsule();
+        }
+        var plactos = Object("PlactoRoot", stage, 28, 0).AddComponent<PlactoRoot>();
+        for (int i = 0; i < 3; i++)
+        {
+            var placto = Object("Placto", plactos.transform, 0, i * 2 - 2);
+            Enemy(placto, 1, 100);
+            placto.AddComponent<Placto>().sprites = Sprites("placto", 4);
+        }
+
+        var hatch = Object("Hatch", stage, 34, -4.2f);
+        hatch.transform.rotation = Quaternion.Euler(0, 0, 120);
+        Enemy(hatch, 10, 1000).enemyBullet = null;
+        var hatched = GameObject.Prefab("HatchEnemy");
+        Enemy(hatched, 1, 100).enemyBullet = null;
+        Object("Sprite", hatched.transform).AddComponent<SpriteRenderer>().sprite = new Sprite("hatchEnemy");
+        var line = hatched.AddComponent<LinearMove2>();
+        (line.velMax, line.IsAffectedRank, line.IsStageDead) = (3, true, true);
+        var hatchScript = hatch.AddComponent<Hatch>();
+        (hatchScript.sprites, hatchScript.Enemy) = (Sprites("hatch", 4), hatched);
+
+        for (int i = 0; i < 3; i++)
+        {
+            var wave = Dormant<SineWave>(stage, "SineWave", 40 + i, 1);
+            (wave.ScrollSpeed, wave.Amplitude, wave.Frequency) = (-0.02f, 0.02f, 0.1f);
+        }
+        Dormant<SeqMove>(stage, "SeqMove", 46, -2).move = new[] { new Vector3(-5, 0, 2), new Vector3(0, 4, 1), new Vector3(-8, 0, 2) };
+
+        // Released by a root when it reaches the screen, so that they fall only from there.
+        var panjams = Object("PanjamRoot", stage, 52, 0).AddComponent<PlactoRoot>();
+        panjams.Xpos = 1;
+        for (int i = 0; i < 2; i++)
+        {
+            var obj = Object("Panjam", panjams.transform, i * 2, -4.35f);
+            Body(obj, false, 0.7f);
+            var enemy = Enemy(obj, 2, 200);
+            var panjam = obj.AddComponent<Panjam>();
+            (panjam.sprites, panjam.enemyBullet, panjam.stageLayer, panjam.dir) = (Sprites("panjam", 2), enemy.enemyBullet, 1 << StageLayer, -1);
+            enemy.enemyBullet = null;
+        }
+
+        for (int i = 0; i < 2; i++)
+        {
+            var rumine = Dormant<Rumine>(stage, "Rumine", 58 + i * 2, i == 0 ? -4.3f : 4.3f, 3, stage);
+            if (i == 1) rumine.transform.rotation = Quaternion.Euler(0, 0, 180);
+            var enemy = rumine.GetComponent<GeneralEnemy>();
+            (rumine.sprites, rumine.enemyBullet, rumine.interval) = (Sprites("rumine", 25), enemy.enemyBullet, 1.5f);
+            enemy.enemyBullet = null;
+        }
+
+        var moai = Object("Moai", stage, 64, -3.7f);
+        Box(moai, 1.2f, 1.6f);
+        var mouth = Object("MoaiMouth", moai.transform, -0.4f, 0.2f);
+        var core = Enemy(mouth, 5, 2000);
+        var moaiScript = Sprite<Moai>(moai);
+        (moaiScript.sprites, moaiScript.Bullet, moaiScript.explode, moaiScript.EmitPoint) = (Sprites("moai", 4), core.enemyBullet, core.explode, mouth.transform);
+        moaiScript.PreDirection = new Vector3(-1, 0, 0);
+        core.enemyBullet = null;
+        var moaiAppear = moai.AddComponent<Appear>();
+        (moaiAppear.moveComponent, moaiAppear.GeneralEnemy, moaiAppear.nextRoot) = (moaiScript, core, stage);
+
+        var barrier = Object("Unti", stage, 72, 0);
+        barrier.transform.localScale = new Vector3(1.5f, 3, 1);
+        Box(barrier, 1, 1);
+        Sprite<Unti>(barrier, "unti").recovery = 2;
     }
 }

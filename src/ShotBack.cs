@@ -27,6 +27,7 @@ public class ShotBack : MonoBehaviour
         if (GameManager.instance.Rank < c)
         {
             Destroy(this.gameObject);
+            return;
         }
         t += Time.deltaTime;
         if (t < Interval) return;
