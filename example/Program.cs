@@ -38,9 +38,19 @@ static class Program
             + $" Score {game.Score} Highscore {game.Highscore} Life {game.Life} Rank {game.Rank}";
         if (ship)
             text += $" power {ship.selectedPowerUp} options {ship.option.transform.childCount} shields {ship.shieldCount}";
+        foreach (var bgm in UnityEngine.Object.FindObjectsOfType<BGMManager>())
+            text += $" music {bgm.audioSource.clip?.name}";
         text += $" bullets {GameObject.FindGameObjectsWithTag("PlayerBullet").Length} enemy bullets {GameObject.FindGameObjectsWithTag("EnemyBullet").Length}";
         foreach (var enemy in UnityEngine.Object.FindObjectsOfType<GeneralEnemy>())
             text += $"\n  {enemy.name} {enemy.transform.position} hp {enemy.hp}";
+        foreach (var moai in UnityEngine.Object.FindObjectsOfType<Moai_Boss>())
+            text += $"\n  {moai.name} {moai.transform.position} State {moai.State} Jump {moai.Jump} Emit {moai.Emit} Kick {moai.Kick} death {moai.death}";
+        foreach (var worm in UnityEngine.Object.FindObjectsOfType<ParaControl>())
+            text += $"\n  {worm.name} head {worm.Head.position} part 0 {(worm.Parts[0] ? worm.Parts[0].position.ToString() : "gone")} Destroyed {worm.Destroyed}";
+        foreach (var notice in UnityEngine.Object.FindObjectsOfType<NoticeControl>())
+            text += $"\n  {notice.name} {notice.transform.position} cover {notice.Cover[0].position}";
+        foreach (var tomy in UnityEngine.Object.FindObjectsOfType<Tomy>())
+            text += $"\n  {tomy.name} {tomy.transform.position} scale {tomy.TomyVisual.localScale.x:0.00} arms {string.Join(" ", tomy.Arm.Select(arm => arm ? $"{arm.transform.eulerAngles.z:0} {arm.ArmComponents[0].localRotation.eulerAngles.z:0}" : "gone"))}";
         foreach (var barrier in UnityEngine.Object.FindObjectsOfType<Unti>())
             if (barrier.GetComponent<Renderer>().material.GetTexture("_Tex2") is Texture2D mask)
                 text += $"\n  {barrier.name} {barrier.transform.position} mask {mask.GetPixels().Count(pixel => pixel.r >= 0.5f)} of {mask.GetPixels().Length} pixels full";

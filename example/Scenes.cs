@@ -3,17 +3,20 @@
 using System.Linq;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const int StageLayer = 8;
 
     public static void Build(string scene)
     {
-        Manager();
+        var manager = Manager();
         switch (scene)
         {
             case "Title": Keys(KeyCode.Return, "Stage1"); Music("Title"); break;
             case "Stage1": Stage1(); break;
+            case "Stage2": Stage2(); break;
+            case "Stage3": Stage3(manager); break;
+            case "Stage4": Stage4(); break;
             case "GameOver": Keys(KeyCode.Return, "Title"); break;
         }
     }
@@ -97,7 +100,7 @@ public static class Scenes
         return enemy;
     }
 
-    static void Manager()
+    static GameManager Manager()
     {
         var manager = Object("GameManager").AddComponent<GameManager>();
         manager.Life = 2;
@@ -105,6 +108,7 @@ public static class Scenes
         manager.ExtendSE = new AudioClip("extend");
         manager.Mem_Speed = 3;
         manager.Mem_Power = -1;
+        return manager;
     }
 
     static void Keys(KeyCode key, string target)
@@ -131,9 +135,12 @@ public static class Scenes
         stage.ScrollSpeed = scrollSpeed;
         stage.ScrollLimit = -200f;
         stage.VerticalScroll = vertical;
-        var ground = Object("Ground", stage.transform, 100, -5.1f, "Stage");
-        ground.layer = StageLayer;
-        Box(ground, 220, 0.8f);
+        if (!vertical)
+        {
+            var ground = Object("Ground", stage.transform, 100, -5.1f, "Stage");
+            ground.layer = StageLayer;
+            Box(ground, 220, 0.8f);
+        }
         Music(track);
         Ship();
         return stage.transform;
@@ -290,5 +297,6 @@ public static class Scenes
         barrier.transform.localScale = new Vector3(1.5f, 3, 1);
         Box(barrier, 1, 1);
         Sprite<Unti>(barrier, "unti").recovery = 2;
+        MoaiBoss(stage, 84);
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
         public bool isKinematic;
         public float gravityScale = 1f;
         public float mass = 1f;
+        public float drag;
         [NonSerialized] Vector2 force;
         [NonSerialized] float torque;
 
@@ -36,6 +37,7 @@ namespace UnityEngine
             {
                 velocity += (Physics2D.gravity * gravityScale + force * (1f / mass)) * dt;
                 angularVelocity += torque / mass * Mathf.Rad2Deg * dt;
+                velocity *= 1f / (1f + drag * dt);
             }
             force = Vector2.zero;
             torque = 0;
