@@ -15,15 +15,28 @@ public class BossTests : GameTest
         return frames;
     }
 
+    /// <summary>Enters a scene with lives to spare and gives its boss.</summary>
+    static T Boss<T>(string scene) where T : Object
+    {
+        Load(scene);
+        Frames(2);
+        GameManager.instance.Life = 9;
+        return Object.FindObjectsOfType<T>().Single();
+    }
+
+    /// <summary>The statue, scrolled to x on the screen and woken.</summary>
+    static Moai_Boss Statue(float x)
+    {
+        var moai = Boss<Moai_Boss>("Stage1");
+        ScrollTo(84, x);
+        Frames(2);
+        return moai;
+    }
+
     [Fact]
     public void TheStatueWalksKicksAndItsCoresDeathLeadsToStage2()
     {
-        Load("Stage1");
-        Frames(1);
-        GameManager.instance.Life = 9;
-        GameObject.Find("Stage").transform.position = new Vector3(5 - 84, 0, 0);
-        Frames(2);
-        var moai = Object.FindObjectsOfType<Moai_Boss>().Single();
+        var moai = Statue(5);
         Assert.True(moai.enabled);
         var kicks = new List<int>();
         for (int i = 0; i < 60; i++) { Frames(1); kicks.Add(moai.Kick); }
@@ -41,12 +54,7 @@ public class BossTests : GameTest
     [Fact]
     public void TheStatueSpraysABulletAFrameWhileEmittingAndLiftsOncePerJump()
     {
-        Load("Stage1");
-        Frames(1);
-        GameManager.instance.Life = 9;
-        GameObject.Find("Stage").transform.position = new Vector3(-84, 0, 0);
-        Frames(2);
-        var moai = Object.FindObjectsOfType<Moai_Boss>().Single();
+        var moai = Statue(0);
         Ship.transform.position = moai.transform.position + new Vector3(5, 3, 0);
         Assert.True(FramesUntil(() => moai.Emit == 1, 10) < 10);
         int before = GameObject.FindGameObjectsWithTag("EnemyBullet").Length;
@@ -68,10 +76,7 @@ public class BossTests : GameTest
     [Fact]
     public void TheWormsPartsFollowItsTrailAndItsDeathLeadsToStage3()
     {
-        Load("Stage2");
-        Frames(2);
-        GameManager.instance.Life = 9;
-        var worm = Object.FindObjectsOfType<ParaControl>().Single();
+        var worm = Boss<ParaControl>("Stage2");
         var heads = new List<Vector3>();
         for (int i = 0; i < 120; i++) { Frames(1); heads.Add(worm.Head.position); }
         // A sample each 0.03 s is one each second frame: 13 samples a place are 26 frames apart.
@@ -92,10 +97,7 @@ public class BossTests : GameTest
     [Fact]
     public void TheTentacleShipFightsOnlyOnceInPlaceAndItsDeathLeadsToStage4()
     {
-        Load("Stage3");
-        Frames(2);
-        GameManager.instance.Life = 9;
-        var ship = Object.FindObjectsOfType<NoticeControl>().Single();
+        var ship = Boss<NoticeControl>("Stage3");
         var core = ship.Core[0];
         Assert.False(core.enabled);
         Assert.True(FramesUntil(() => core.enabled, 400) < 400);
@@ -115,10 +117,7 @@ public class BossTests : GameTest
     [Fact]
     public void TheArmBossBendsWithinItsLimitsAndItsDeathBlowsUpItsArmsAndLeadsToTheTitle()
     {
-        Load("Stage4");
-        Frames(2);
-        GameManager.instance.Life = 9;
-        var tomy = Object.FindObjectsOfType<Tomy>().Single();
+        var tomy = Boss<Tomy>("Stage4");
         for (int i = 0; i < 100; i++)
         {
             Frames(1);

@@ -6,9 +6,6 @@ public class EnemyTests : GameTest
 {
     public EnemyTests() { Load("Stage1"); Frames(1); GameManager.instance.Life = 9; }
 
-    /// <summary>Scrolls the stage on until its local x stands at world x.</summary>
-    static void ScrollTo(float local, float world) => GameObject.Find("Stage").transform.position = new Vector3(world - local, 0, 0);
-
     static GameObject Find(string name) => GameObject.Find(name);
 
     static GameObject Bullet(Vector3 at) => Object.Instantiate(Ship.bullet, at, Quaternion.identity);

@@ -26,6 +26,9 @@ public abstract class GameTest
         for (int i = 0; i < count; i++) Runtime.Step();
     }
 
+    /// <summary>Scrolls the stage on until its local x stands at world x.</summary>
+    protected static void ScrollTo(float local, float world) => GameObject.Find("Stage").transform.position = new Vector3(world - local, 0, 0);
+
     protected static Player Ship => Player.instance;
 
     /// <summary>Puts a copy of a prefab on the ship, the way an enemy's drop or shot arrives.</summary>
