@@ -78,6 +78,7 @@ public class Moai : MonoBehaviour
         {
             col.enabled = true;
             Lock = true;
+            t = 0f;
             sr.sprite = sprites[1];
             state += 1;
         }

@@ -79,8 +79,8 @@ public class Player : MonoBehaviour
     /// <summary>
     /// Seconds of invulnerability left after a hit; a negative value means the ship can be hit.
     /// </summary>
-    float invulnerable;
-    float squishGuide;
+    float invulnerable = -1;
+    float squishGuide = -1;
     SpriteRenderer sr;
     float damageShake;
     public int HitCount;

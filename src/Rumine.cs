@@ -59,7 +59,7 @@ public class Rumine : MonoBehaviour
             // 3 / Rank is integer division, giving speeds 2, 4, 4 and then 5 for Ranks 1, 2, 3 and
             // up.
             float v2 = 5 - 3 / GameManager.instance.Rank;
-            t -= interval;
+            t -= interval / GameManager.instance.Rank;
             // The bullet spawns 0.2 units out along the facing direction.
             var enm = Instantiate(enemyBullet, transform.position - Vector3.forward + direction / 5f, Quaternion.identity);
             enm.GetComponent<LinearMove>().vel = new Vector3(v2 * Mathf.Cos(angle2), v2 * Mathf.Sin(angle2), 0f);

@@ -248,6 +248,11 @@ public class EnemyTests : GameTest
         Frames(1);
         var moai = Find("Moai").GetComponent<Moai>();
         var mouth = moai.EmitPoint;
+        // Idling with the ship behind it leaves the whole charge to come once the ship is in front.
+        Ship.transform.position = new Vector3(6, 0, 0);
+        Frames(30);
+        Assert.Equal(0, moai.state);
+        Ship.transform.position = new Vector3(-4, 0, 0);
         Frames(2);
         Assert.True(moai.state == 2 && mouth.GetComponent<Collider2D>().enabled);
         Frames(17);
@@ -268,6 +273,9 @@ public class EnemyTests : GameTest
         Assert.Equal("rumine2", rumines[1].GetComponent<SpriteRenderer>().sprite.name);
         FramesUntilShot(rumines[0].transform, out var shot, 100, 0.3f);
         Assert.Equal("rumine" + (int)Mathf.Round(Degrees(shot) / 15), rumines[0].GetComponent<SpriteRenderer>().sprite.name);
+        GameManager.instance.Score = 20000;
+        FramesUntilShot(rumines[0].transform, 100, 0.3f);
+        Assert.InRange(FramesUntilShot(rumines[0].transform, 100, 0.3f), 36, 39);
 
         GameManager.instance.Score = 40000;
         var back = Object.Instantiate(shotBack, new Vector3(0, 3, 0), Quaternion.identity);

@@ -12,9 +12,12 @@ public class ShipTests : GameTest
     [Fact]
     public void ShipMovesWithinTheScreenAndShowsItsHeading()
     {
-        // The first Update's squish guide pushes 13 units a second for one frame.
+        // A stage starts with the ship shown and still: no squish push and no blinking.
+        Assert.True(Ship.GetComponent<SpriteRenderer>().enabled);
+        Frames(1);
+        Assert.Equal(-4f, Ship.transform.position.x);
         Frames(50, KeyCode.RightArrow);
-        Assert.InRange(Ship.transform.position.x, -1.1f, -0.7f);
+        Assert.InRange(Ship.transform.position.x, -1.1f, -0.9f);
         Frames(200, KeyCode.RightArrow);
         Assert.InRange(Camera.main.WorldToViewportPoint(Ship.transform.position).x, 0.95f, 0.96f);
         var sprite = Ship.GetComponent<SpriteRenderer>();
