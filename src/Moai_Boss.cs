@@ -135,9 +135,9 @@ public class Moai_Boss : MonoBehaviour
             Head.sprite = sprites[1];
             rb.AddForce(new Vector3(7f, 0, 0));
             float bulletspd = 10 - 2 / GameManager.instance.Rank;
-            float vel = Mathf.Round((Mathf.PI + Random.Range(-1f, 1f)) * 3.81972f) * 0.2618f;
+            float ang = Mathf.Round((Mathf.PI + Random.Range(-1f, 1f)) * 3.81972f) * 0.2618f;
             var spawn_bullet = Instantiate(Bullet, EmitPoint.position, Quaternion.identity);
-            spawn_bullet.GetComponent<LinearMove>().vel = new Vector3(bulletspd * Mathf.Cos(vel),bulletspd * Mathf.Sin(vel), 0);
+            spawn_bullet.GetComponent<LinearMove>().vel = new Vector3(bulletspd * Mathf.Cos(ang),bulletspd * Mathf.Sin(ang), 0);
         }
 
         else if (Emit == 2)

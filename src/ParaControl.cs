@@ -164,8 +164,8 @@ public class ParaControl : MonoBehaviour {
 	}
 	[System.Obsolete]
 	void HeadMovement(Vector3 playerPos, float vel) {
-		Vector3 distance = (playerPos - Headpos).normalized;;
-        float cosA = Vector3.Dot(Headup, distance);
+		Vector3 direction = (playerPos - Headpos).normalized;
+        float cosA = Vector3.Dot(Headup, direction);
 
 		// Turns at RotationSpeed per second toward the side of the head's up vector the player
 		// lies on; when cosA is within 0.01 of zero the heading holds.

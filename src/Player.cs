@@ -134,12 +134,8 @@ public class Player : MonoBehaviour
             shieldEnabled = true;
             // Two shields above and below the ship with opposite offsets; each follows the player
             // by itself.
-            GameObject shields1 = Instantiate(Shield, gameObject.transform.position + new Vector3(0.8f, 0.3f, 0f), Quaternion.identity);
-            GameObject shields2 = Instantiate(Shield, gameObject.transform.position + new Vector3(0.8f, -0.3f, 0f), Quaternion.identity);
-            var lowerShield = shields1.GetComponent<Shield>();
-            var upperShield = shields2.GetComponent<Shield>();
-            lowerShield.OffSet = 0.3f;
-            upperShield.OffSet = -0.3f;
+            Instantiate(Shield, gameObject.transform.position + new Vector3(0.8f, 0.3f, 0f), Quaternion.identity).GetComponent<Shield>().OffSet = 0.3f;
+            Instantiate(Shield, gameObject.transform.position + new Vector3(0.8f, -0.3f, 0f), Quaternion.identity).GetComponent<Shield>().OffSet = -0.3f;
             animateState.isEmpty[5] = true;
 
         }
@@ -340,12 +336,8 @@ public class Player : MonoBehaviour
                     shieldEnabled = true;
                     // These shields spawn off to the side and ease toward the ship through
                     // Shield's own movement.
-                    GameObject shields1 = Instantiate(Shield, new Vector3(8, 8, 1), Quaternion.identity);
-                    GameObject shields2 = Instantiate(Shield, new Vector3(8, -8, 1), Quaternion.identity);
-                    var lowerShield = shields1.GetComponent<Shield>();
-                    var upperShield = shields2.GetComponent<Shield>();
-                    lowerShield.OffSet = 0.3f;
-                    upperShield.OffSet = -0.3f;
+                    Instantiate(Shield, new Vector3(8, 8, 1), Quaternion.identity).GetComponent<Shield>().OffSet = 0.3f;
+                    Instantiate(Shield, new Vector3(8, -8, 1), Quaternion.identity).GetComponent<Shield>().OffSet = -0.3f;
                     animateState.isEmpty[5] = true;
                     break;
                 case 6://ExtraLife

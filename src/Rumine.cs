@@ -11,7 +11,7 @@ public class Rumine : MonoBehaviour
     public GameObject enemyBullet;
     private float t;
     SpriteRenderer sr;
-    float angle2;
+    float storedAngle;
     public float interval;
 
     // Start is called before the first frame update
@@ -29,26 +29,26 @@ public class Rumine : MonoBehaviour
         float angle = Mathf.Atan2(target.y - transform.position.y, target.x - transform.position.x);
         angle = Mathf.Round(angle * 3.81972f) * 0.2618f;
         // 裏表角度をいじる
-        float v = 90f;
+        float facing = 90f;
         // A rotation z component of exactly 1 means the object is turned 180 degrees about z, so
         // it faces down instead.
-        if (transform.rotation.z == 1f) v = -90f;
-        Vector3 direction= Quaternion.Euler(0f, 0f, v) * new Vector3(1f, 0f, 0f);
+        if (transform.rotation.z == 1f) facing = -90f;
+        Vector3 direction= Quaternion.Euler(0f, 0f, facing) * new Vector3(1f, 0f, 0f);
         // This vector runs from the player to the turret, so a negative dot means the player is on
         // the side direction points to.
-        Vector3 ToPlayer = transform.position - target;
-        float dot = Vector3.Dot(direction, ToPlayer);
+        Vector3 FromPlayer = transform.position - target;
+        float dot = Vector3.Dot(direction, FromPlayer);
         if (dot < 0f) // 前にプレイヤーがいるか
         {
             // For an upward-facing turret with the player straight above (pi/2), this gives 6. A
             // flipped turret aiming straight down gets -6, and the added 12 also makes it 6, so
             // both orientations use indices 0 to 12.
-            int spriteTable = (int)(angle * 12f / Mathf.PI); // 何番目か見ます
-            angle2 = angle;
+            int spriteIndex = (int)(angle * 12f / Mathf.PI); // 何番目か見ます
+            storedAngle = angle;
             if (transform.rotation.z == 1f)
-                sr.sprite = sprites[12 + spriteTable]; // 左向き
+                sr.sprite = sprites[12 + spriteIndex]; // 左向き
             else
-                sr.sprite = sprites[spriteTable]; // 右向き
+                sr.sprite = sprites[spriteIndex]; // 右向き
         }
 
         // 射撃
@@ -58,11 +58,11 @@ public class Rumine : MonoBehaviour
 
             // 3 / Rank is integer division, giving speeds 2, 4, 4 and then 5 for Ranks 1, 2, 3 and
             // up.
-            float v2 = 5 - 3 / GameManager.instance.Rank;
+            float v = 5 - 3 / GameManager.instance.Rank;
             t -= interval / GameManager.instance.Rank;
             // The bullet spawns 0.2 units out along the facing direction.
             var enm = Instantiate(enemyBullet, transform.position - Vector3.forward + direction / 5f, Quaternion.identity);
-            enm.GetComponent<LinearMove>().vel = new Vector3(v2 * Mathf.Cos(angle2), v2 * Mathf.Sin(angle2), 0f);
+            enm.GetComponent<LinearMove>().vel = new Vector3(v * Mathf.Cos(storedAngle), v * Mathf.Sin(storedAngle), 0f);
         }
 
     }
