@@ -14,8 +14,8 @@ public class BGMManager : MonoBehaviour
     public AudioClip STAGE5;
     public AudioClip test;
 
-    bool Stop;
-    AudioClip PlayMusic;
+    bool fading;
+    AudioClip nextBGM;
     void Start()
     {
         audioSource.clip = test;
@@ -25,16 +25,16 @@ public class BGMManager : MonoBehaviour
 
     void Update()
     {
-        if (Stop)
+        if (fading)
         {
             audioSource.volume -= Time.deltaTime;
         }
         if (audioSource.volume == 0)
         {
-            Stop = false;
+            fading = false;
             audioSource.volume = 1;
             audioSource.Stop();
-            audioSource.clip = PlayMusic;
+            audioSource.clip = nextBGM;
             audioSource.Play();
         }
 
@@ -42,7 +42,7 @@ public class BGMManager : MonoBehaviour
     
     public void ChangeBGM(AudioClip newBGM)
     {
-        Stop = true;
-        PlayMusic = newBGM;
+        fading = true;
+        nextBGM = newBGM;
     }
 }

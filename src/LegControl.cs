@@ -11,12 +11,12 @@ public class LegControl : MonoBehaviour
 
     public float interval = 8;
     float t;
-    float A;
+    float sway;
     public GameObject explode;
     public GameObject enemyBullet;
     public ParaControl Para;
     public float OffSet;
-    float B;
+    float gap;
     // Start is called before the first frame update
     void Start()
     {
@@ -33,20 +33,20 @@ public class LegControl : MonoBehaviour
         }
         else
         {
-            A += Time.deltaTime * 3;
+            sway += Time.deltaTime * 3;
             // (-1)^i alternates the base angle, +1.6 for legs 1 and 3 and -1.6 for legs 2 and 4,
             // plus a shared sine sway shifted by OffSet.
             for(int i=1;i<=Legs.Length;i++)
-                Legs[i - 1].localRotation = Quaternion.EulerAngles(0f, 0f, -1.6f * Mathf.Pow(-1, i) + Mathf.Sin(A + OffSet));
+                Legs[i - 1].localRotation = Quaternion.EulerAngles(0f, 0f, -1.6f * Mathf.Pow(-1, i) + Mathf.Sin(sway + OffSet));
 
             t += Time.deltaTime;
             // With interval 8 and Rank 2 the gap is 8 / 2 + 0.3 = 4.3 s; t starting at OffSet
             // staggers the firing.
-            B = interval / GameManager.instance.Rank + 0.3f;
-            if (t < B) {
+            gap = interval / GameManager.instance.Rank + 0.3f;
+            if (t < gap) {
                 return;
             }
-            t -= B;
+            t -= gap;
 
             var SpawnBullet1 = Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z + 90));
             var SpawnBullet2 = Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z - 90));

@@ -20,7 +20,7 @@ public class Moai : MonoBehaviour
     private int count; // 射撃回数
     bool Lock = false; // ロック中
     private float t; // Timer
-    private int A; // 首取れてる
+    private int headLost; // 首取れてる
     private Collider2D col; // 当たり判定用
     private Collider2D ThisCol; // 当たり判定用
 
@@ -42,15 +42,16 @@ public class Moai : MonoBehaviour
         t += Time.deltaTime;
         if (EmitPoint == null)
         {
-            // A marks that the head-loss explosion has already played, so it happens only once.
-            if (A == 0)
+            // headLost marks that the head-loss explosion has already played, so it happens only
+            // once.
+            if (headLost == 0)
             {
                 if(explode)
                 {
                     Instantiate(explode, transform.position, Quaternion.identity);
                 }
                 sr.sprite = sprites[2];
-                A = 1;
+                headLost = 1;
                 t = 0f;
             }
             // After 0.1 s the turret's own collider goes off and the final sprite shows. This
@@ -66,9 +67,9 @@ public class Moai : MonoBehaviour
         {
             col.enabled = false;
             sr.sprite = sprites[0];
-            Vector3 v = Player.instance.transform.position - transform.position;
+            Vector3 toPlayer = Player.instance.transform.position - transform.position;
             // A positive dot means the player is in the half-space Direction points into.
-            float dot = Vector3.Dot(Direction, v);
+            float dot = Vector3.Dot(Direction, toPlayer);
             if (0f < dot && !Lock)
             {
                 state = 1;
@@ -104,11 +105,11 @@ public class Moai : MonoBehaviour
                 bullet.GetComponent<LinearMove>().vel = new Vector3(v * Mathf.Cos(angle), v * Mathf.Sin(angle), 0f);
                 count += 1;
             }
-            Vector3 v_ = Player.instance.transform.position - transform.position;
-            float dot_ = Vector3.Dot(Direction, v_);
+            Vector3 toPlayer = Player.instance.transform.position - transform.position;
+            float dot = Vector3.Dot(Direction, toPlayer);
             // 45 / Rank is integer division, so the burst ends after 6 shots at Rank 1, 29 at Rank
             // 2 and 36 at Rank 3.
-            if (50 - 45 / GameManager.instance.Rank < count || dot_ < 0)
+            if (50 - 45 / GameManager.instance.Rank < count || dot < 0)
             {
                 count = 0;
                 state = 4;

@@ -25,7 +25,7 @@ public class Moai_Boss : MonoBehaviour
     Rigidbody2D rb;
     float t;
     float t2;
-    int i;
+    int headSprite;
     int count;
     public bool B;
     public bool B2;
@@ -64,17 +64,17 @@ public class Moai_Boss : MonoBehaviour
 
         if (Emit == 0)
         {
-            Head.sprite = sprites[i];
+            Head.sprite = sprites[headSprite];
             // With Rank 1, Log gives 0 and the head toggles every 1 s; this timer check only runs
             // while Emit is 0.
             if (waiting(Mathf.Log(GameManager.instance.Rank) + 1))
             {
-                i++;
-                if (i >= 2) i = 0;
+                headSprite++;
+                if (headSprite >= 2) headSprite = 0;
             }
         }
         
-        if (i == 1) EmitCol.enabled = true;
+        if (headSprite == 1) EmitCol.enabled = true;
         else EmitCol.enabled = false;
 
         // The player 4 or more units to the left triggers a kick; 4 or more to the right triggers
@@ -149,7 +149,7 @@ public class Moai_Boss : MonoBehaviour
 
         // Aimed shots need the head open and both timers; with Rank 1 the gap is 0.03 + 0.3 = 0.33
         // s.
-        if( t2 > 0.03f + 0.3f / GameManager.instance.Rank && i == 1 && t > 0.4f && Emit != 1)
+        if( t2 > 0.03f + 0.3f / GameManager.instance.Rank && headSprite == 1 && t > 0.4f && Emit != 1)
         {
             t2 = 0;
             float bulletspd = 5 - 2 / GameManager.instance.Rank;

@@ -226,10 +226,10 @@ public class NoticeControl : MonoBehaviour
 
     Vector3 target1;
     Vector3 target2;
-    Transform A;
-    Transform B;
+    Transform aboveParent;
+    Transform underParent;
     Vector3 pos;
-    int C;
+    int returnFrames;
     public Transform[] ReturnTGT;
 
     void CannonUpdate()
@@ -240,8 +240,8 @@ public class NoticeControl : MonoBehaviour
         {
             target1 = new Vector3(Random.Range(-2, 4), 3.3f, 0f);
             target2 = new Vector3(Random.Range(-2, 4), -3.3f, 0f);
-            A = Cover[0].parent;
-            B = Cover[1].parent;
+            aboveParent = Cover[0].parent;
+            underParent = Cover[1].parent;
             cannonState++;
             Cover[0].SetParent(null);
             Cover[1].SetParent(null);
@@ -255,20 +255,20 @@ public class NoticeControl : MonoBehaviour
             if (Vector3.Magnitude(target1 - Cover[0].position) <= 0.01)
             {
                 cannonState = 2;
-                C = 0;
+                returnFrames = 0;
             }
         }
         if (cannonState == 2)
         {
 
-            // Return speed grows with C, which climbs by one per frame up to 10000; at C 100 the
-            // step is the whole gap per second.
-            Cover[0].position += 0.01f * Time.deltaTime * C * (ReturnTGT[0].position - Cover[0].position);
-            Cover[1].position += 0.01f * Time.deltaTime * C * (ReturnTGT[1].position - Cover[1].position);
-            C++;
-            if (C > 10000)
+            // Return speed grows with returnFrames, which climbs by one per frame up to 10000; at
+            // returnFrames 100 the step is the whole gap per second.
+            Cover[0].position += 0.01f * Time.deltaTime * returnFrames * (ReturnTGT[0].position - Cover[0].position);
+            Cover[1].position += 0.01f * Time.deltaTime * returnFrames * (ReturnTGT[1].position - Cover[1].position);
+            returnFrames++;
+            if (returnFrames > 10000)
             {
-                C = 10000;
+                returnFrames = 10000;
             }
             // Both covers must be back within 0.01 before new targets are chosen.
             if (Vector3.Magnitude(ReturnTGT[0].position - Cover[0].position) <= 0.01 && Vector3.Magnitude(ReturnTGT[1].position - Cover[1].position) <= 0.01 &&
@@ -287,12 +287,12 @@ public class NoticeControl : MonoBehaviour
     public void CoreDestroyed()
     {
         Destroyed = true;
-        foreach(Transform i in parts)
+        foreach(Transform part in parts)
         {
-            i.SetParent(null);
-            Rigidbody2D rb = i.GetComponent<Rigidbody2D>();
+            part.SetParent(null);
+            Rigidbody2D rb = part.GetComponent<Rigidbody2D>();
             if(explode)
-                Instantiate(explode, i.position, Quaternion.identity);
+                Instantiate(explode, part.position, Quaternion.identity);
             if (rb != null) {
                 rb.isKinematic = false;
                 Vector2 force = Random.insideUnitCircle.normalized;

@@ -1,8 +1,8 @@
 /*
  * Makes an enemy hop and shoot at the top of each jump. Whenever the ground ray hits, it jumps
  * with velocity (dir, 5). At the apex it freezes with gravity off and saves its velocity. It fires
- * 0.25 s later and resumes its fall at 0.5 s. The flags a and bulletOn keep the hover and the shot
- * to once per apex.
+ * 0.25 s later and resumes its fall at 0.5 s. The flags hovering and bulletOn keep the hover and
+ * the shot to once per apex.
  */
 using UnityEngine;
 
@@ -17,8 +17,8 @@ public class Panjam : MonoBehaviour
     public float dir;
     int count;
     float t;
-    Vector2 V;
-    bool a, bulletOn = false;
+    Vector2 apexVelocity;
+    bool hovering, bulletOn = false;
     bool goingUp = false;
 
     // Start is called before the first frame update
@@ -52,15 +52,15 @@ public class Panjam : MonoBehaviour
             t = 0;
             // The saved velocity is restored when the hover ends, so the fall carries on from the
             // apex.
-            V = rb.velocity;
+            apexVelocity = rb.velocity;
             rb.velocity = new Vector2(0f, 0f);
             rb.gravityScale = 0f;
-            a = true;
+            hovering = true;
             bulletOn = true;
             Debug.Log("最高点！");
         }
 
-        if(t > 0.25f && a && bulletOn) // 落ち始め
+        if(t > 0.25f && hovering && bulletOn) // 落ち始め
         {
             bulletOn = false;
             Vector3 target = Player.instance.transform.position;
@@ -88,13 +88,13 @@ public class Panjam : MonoBehaviour
             }
         }
 
-        if(t > 0.5f && a) // たまがでた
+        if(t > 0.5f && hovering) // たまがでた
         {
             t = 0;
             // Gravity is restored as 0.7 no matter what it was before the hover.
             rb.gravityScale = 0.7f;
-            rb.velocity = this.V;
-            a = false;
+            rb.velocity = this.apexVelocity;
+            hovering = false;
         }
 
     }

@@ -11,8 +11,8 @@ public class PlactoRoot : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        int CC = this.gameObject.transform.childCount;
-        for (int i = 0; i < CC; i++)
+        int childCount = this.gameObject.transform.childCount;
+        for (int i = 0; i < childCount; i++)
             transform.GetChild(i).gameObject.SetActive(false);
     }
 

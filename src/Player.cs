@@ -74,7 +74,7 @@ public class Player : MonoBehaviour
     float laser_t = 0f;
 
     // Combined control
-    int optionCount;
+    int savedOptionCount;
 
     /// <summary>
     /// Seconds of invulnerability left after a hit; a negative value means the ship can be hit.
@@ -112,7 +112,7 @@ public class Player : MonoBehaviour
         maxMissile = GameManager.instance.Mem_Missile;
         doubleBullet = GameManager.instance.Mem_Double;
         laserEnabled = GameManager.instance.Mem_Laser;
-        optionCount = GameManager.instance.Mem_Option;
+        savedOptionCount = GameManager.instance.Mem_Option;
         shieldEnabled = GameManager.instance.Mem_Shield;
 
         if (maxMissile != 0) animateState.isEmpty[1] = true;
@@ -127,8 +127,8 @@ public class Player : MonoBehaviour
             animateState.isEmpty[3] = true;
             animateState.isEmpty[2] = false;
         }
-        if (optionCount >= 4) animateState.isEmpty[4] = true;
-        for (int i = 0; i < optionCount; i++) option.AddOption();
+        if (savedOptionCount >= 4) animateState.isEmpty[4] = true;
+        for (int i = 0; i < savedOptionCount; i++) option.AddOption();
         if (shieldEnabled == true)
         {
             shieldEnabled = true;

@@ -119,16 +119,16 @@ public class TomyArm : MonoBehaviour
         float rDot = Vector3.Dot(this.transform.up, rDirection);
         // DeltaAngle gives the signed offset in degrees from the starting rotation, correct across
         // the 0/360 wrap.
-        float Ang = Mathf.DeltaAngle(Default, transform.eulerAngles.z);
+        float rootAngle = Mathf.DeltaAngle(Default, transform.eulerAngles.z);
         if (Mathf.Abs(rDot) < 0.01f) return;
-        if (0 <= rDot && Ang < 60f)
+        if (0 <= rDot && rootAngle < 60f)
         {
             RootRotation = RotationSpeed;
             // With the defaults (x1 100, speed 0.1), the root turns 10 degrees per frame. Since
             // the limit is checked first, it can stop up to one step past 60.
             transform.Rotate(0f, 0f, x1 * RootRotation);
         }
-        else if (0 > rDot && Ang > -60f) 
+        else if (0 > rDot && rootAngle > -60f) 
         {
             RootRotation = -RotationSpeed;
             transform.Rotate(0f, 0f, x1 * RootRotation);
