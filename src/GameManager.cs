@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
         }
         if (Score > Highscore) PlayerPrefs.SetInt("Highscore", Highscore = Score);
         // At most one extend per frame: passing 10000 grants a life and moves the line to 20000.
-        if (Extend_Line < Score && (bool)player)
+        if (Extend_Line < Score && player)
         {
             Audio.PlayOneShot(ExtendSE);
             Life++;

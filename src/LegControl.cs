@@ -48,8 +48,8 @@ public class LegControl : MonoBehaviour
             }
             t -= gap;
 
-            var SpawnBullet1 = Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z + 90));
-            var SpawnBullet2 = Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z - 90));
+            Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z + 90));
+            Instantiate(enemyBullet, transform.position - Vector3.forward, Quaternion.Euler(0, 0, transform.eulerAngles.z - 90));
         }
     }
 }

@@ -119,9 +119,7 @@ public class NoticeControl : MonoBehaviour
                     Root.position = pos + new Vector3(Random.Range(-0.2f, +0.2f), Random.Range(-0.2f, +0.2f), 0);
                     for (int i = 0; i < Rootsr.Length; i++)
                     {
-                        Color Col = Rootsr[i].color;
-                        Col = Color.Lerp(Col, Color.black, Time.deltaTime);
-                        Rootsr[i].color = Col;
+                        Rootsr[i].color = Color.Lerp(Rootsr[i].color, Color.black, Time.deltaTime);
                     }
                     if (t > 3)
                     {
@@ -271,8 +269,7 @@ public class NoticeControl : MonoBehaviour
                 returnFrames = 10000;
             }
             // Both covers must be back within 0.01 before new targets are chosen.
-            if (Vector3.Magnitude(ReturnTGT[0].position - Cover[0].position) <= 0.01 && Vector3.Magnitude(ReturnTGT[1].position - Cover[1].position) <= 0.01 &&
-                Vector3.Magnitude(ReturnTGT[1].position - Cover[1].position) <= 0.01)
+            if (Vector3.Magnitude(ReturnTGT[0].position - Cover[0].position) <= 0.01 && Vector3.Magnitude(ReturnTGT[1].position - Cover[1].position) <= 0.01)
             {
                 cannonState = 0;
             }

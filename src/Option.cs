@@ -38,7 +38,7 @@ public class Option : MonoBehaviour
     public float sizeVelocity;
     void FixedUpdate()
     {
-        transform.transform.localScale = Vector3.one * (sizeVelocity * Oscale);
+        transform.localScale = Vector3.one * (sizeVelocity * Oscale);
         Oscale += Time.fixedDeltaTime;
     }
 

@@ -33,7 +33,6 @@ public class Panjam : MonoBehaviour
     void Update()
     {
         t += Time.deltaTime;
-        Vector3 p = Player.instance.transform.position;
         if(isGrounded())
         {
             // This is set on every frame the short ray touches stageLayer, so the jump repeats

@@ -76,15 +76,11 @@ public class ParaControl : MonoBehaviour {
 			Head.position = Headpos + new Vector3(Random.Range(-0.1f, +0.1f), Random.Range(-0.1f, +0.1f),
 				Random.Range(-0.1f, +0.1f));
 			if (VisualHead) {
-				Color Col = VisualHead.color;
-				Col = Color.Lerp(Col, Color.black, Time.deltaTime);
-				VisualHead.color = Col;
+				VisualHead.color = Color.Lerp(VisualHead.color, Color.black, Time.deltaTime);
 			}
 			for (int i = 0; i < sprites.Length; i++) {
 				if (sprites[i] != null) {
-					Color Col = sprites[i].color;
-					Col = Color.Lerp(Col, Color.black, Time.deltaTime);
-					sprites[i].color = Col;
+					sprites[i].color = Color.Lerp(sprites[i].color, Color.black, Time.deltaTime);
 				}
 			}
 

@@ -19,7 +19,6 @@ public class PlactoRoot : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int CC = this.gameObject.transform.childCount;
         if (Camera.main.WorldToViewportPoint(transform.position).x <= Xpos)
         {
             // Each child is activated and unparented, which takes it out of the list, so

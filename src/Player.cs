@@ -7,9 +7,7 @@
  * whether the shield slot is open.
  */
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public class Player : MonoBehaviour
@@ -250,7 +248,7 @@ public class Player : MonoBehaviour
                     laser_t = 0;
                     // Segments are children of the track object so LaserMove keeps them at its
                     // height; each option adds its own segment.
-                    GameObject laserObj = Instantiate(laser, laserTrack);
+                    Instantiate(laser, laserTrack);
 
                     option.FireLaser();
                     laserShot++;

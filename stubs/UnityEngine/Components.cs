@@ -203,9 +203,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.UI
-{
-    // Player's using directive names this namespace; nothing in it is used.
-    internal static class Namespace { }
-}
